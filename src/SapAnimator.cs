@@ -560,7 +560,13 @@ public class SapAnimator : MonoBehaviour
 public static class SapAnimatorDataManager
 {
     public static void SaveData(string saveKey, List<SapAnimator.AnimationData> animations)
-    {}
+    {
+        string filePath = Path.Combine(Application.streamingAssetsPath, saveKey + ".json");
+
+        Directory.CreateDirectory(Application.streamingAssetsPath);
+        File.WriteAllText(filePath, JsonUtility.ToJson(new SapAnimator.SaveData { animations = animations }));
+        Debug.Log("Данные сохранены: " + filePath);
+    }
 
     public static void LoadData(string saveKey, Action<List<SapAnimator.AnimationData>> onLoadComplete)
     {
