@@ -84,18 +84,12 @@ public class JobTests
 
         button.SendMessage("OnTriggerEnter", player);
         Assert.True(animator.GetBool("luk"));
-        for (int i = 0; i < 25; i++)
-        {
-            Engine.Frame(0.1f);
-        }
+        Frames(25);
         Assert.Equal(4f, platform.transform.position.y, 3);
 
         button.SendMessage("OnTriggerExit", player);
         Assert.False(animator.GetBool("luk"));
-        for (int i = 0; i < 25; i++)
-        {
-            Engine.Frame(0.1f);
-        }
+        Frames(25);
         Assert.Equal(0f, platform.transform.position.y, 3);
     }
 
@@ -152,21 +146,23 @@ public class JobTests
         Engine.Frame(0.1f);
         manager.gameObject.SendMessage(button);
         Assert.True(manager._panel.activeSelf);
-        for (int i = 0; i < 8; i++)
-        {
-            Engine.Frame(0.1f);
-        }
+        Frames(8);
         Assert.InRange(fade.alpha, 0.85f, 0.95f);
         Assert.Equal(-1, SceneManager.lastLoaded);
         Assert.False(Application.quitCalled);
 
-        for (int i = 0; i < 4; i++)
-        {
-            Engine.Frame(0.1f);
-        }
+        Frames(4);
         Assert.True(fade.alpha >= 1f);
         Assert.Equal(button == "StartGame" ? 1 : -1, SceneManager.lastLoaded);
         Assert.Equal(button == "Exit", Application.quitCalled);
+    }
+
+    internal static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Engine.Frame(0.1f);
+        }
     }
 
     private static GameManager Manager(out CanvasGroup fade)

@@ -68,26 +68,26 @@ public class SapAnimatorTests : IDisposable
         animator.onAnimationComplete = () => completed = true;
 
         animator.PlayAnimation("Open");
-        Frames(4);
+        JobTests.Frames(4);
         Assert.InRange(leaf.localPosition.x, 0.1f, 0.9f);
         Assert.False(completed);
-        Frames(4);
+        JobTests.Frames(4);
         Assert.Equal(1f, leaf.localPosition.x);
         Assert.True(completed);
 
         anim.loopPlayback = true;
         animator.SaveAllData();
         animator.PlayAnimation("Open");
-        Frames(30);
+        JobTests.Frames(30);
         Assert.True(animator.GetOptimizedAnimation("Open").isPlaying);
         animator.StopAnimation("Open");
         float stoppedAt = leaf.localPosition.x;
-        Frames(3);
+        JobTests.Frames(3);
         Assert.Equal(stoppedAt, leaf.localPosition.x);
 
         leaf.localPosition = new Vector3(9f, 0f, 0f);
         animator.ApplyPoseForAnimation(anim, 0);
-        Frames(3);
+        JobTests.Frames(3);
         Assert.Equal(0f, leaf.localPosition.x);
     }
 
@@ -145,13 +145,5 @@ public class SapAnimatorTests : IDisposable
     private static float[] PosesX(SapAnimator.AnimationData anim)
     {
         return anim.objectPoses.Single().poses.Select(p => p.position.x).ToArray();
-    }
-
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            Engine.Frame(0.1f);
-        }
     }
 }
