@@ -22,7 +22,9 @@ public static class Program
         player.tag = "Player";
         var body = player.AddComponent<Rigidbody>();
         var playerCollider = player.AddComponent<Collider>();
-        Engine.Set(player.AddComponent<Player>(), "_force", 5f);
+        var playerScript = player.AddComponent<Player>();
+        Engine.Set(playerScript, "_speed", 1f);
+        Engine.Set(playerScript, "_force", 5f);
 
         var enemy = Create("Enemy", 6f, 0f, 0f).AddComponent<EnemyMove>();
         enemy.igrok = player.transform;
@@ -86,8 +88,6 @@ public static class Program
                 }
             }
 
-            Engine.Frame(0.1f, keys.ToArray());
-
             if (verb == "play")
             {
                 doorAnimator.PlayAnimation(name);
@@ -108,6 +108,8 @@ public static class Program
             {
                 Console.WriteLine("Unknown word: " + name);
             }
+
+            Engine.Frame(0.1f, keys.ToArray());
 
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture,
                 "frame {0}: player {1} v {2} | enemy {3} | camera {4} | platform {5} | luk {6} | pause {7} | timeScale {8} | cursor {9} | fade {10:F2} | scene {11} | quit {12} | leaf {13}",

@@ -27,9 +27,9 @@ public class Player : MonoBehaviour
 
         if (Input.GetKey(KeyCode.LeftShift))
         {
-            gameObject.transform.Translate(dir * 2 * Time.deltaTime);
+            gameObject.transform.Translate(dir * _speed * 2 * Time.deltaTime);
         }
-        else { gameObject.transform.Translate(dir * Time.deltaTime); }
+        else { gameObject.transform.Translate(dir * _speed * Time.deltaTime); }
 
         if (Input.GetKeyDown(KeyCode.Space))
         {

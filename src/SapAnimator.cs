@@ -323,9 +323,9 @@ public class SapAnimator : MonoBehaviour
     {
         if (!optimizedAnimations.TryGetValue(animationName, out var anim) || anim.isPlaying) return;
 
+        anim.priority = priority == -1 ? anim.priority : priority;
         StopConflictingAnimations(animationName);
 
-        anim.priority = priority == -1 ? anim.priority : priority;
         anim.isPlaying = true;
         anim.coroutine = StartCoroutine(PlaybackPoses(anim));
         UpdateTransformLocks(anim);
@@ -575,7 +575,7 @@ public static class SapAnimatorDataManager
         if (Application.platform == RuntimePlatform.WebGLPlayer)
         {
             Debug.LogWarning("Loading from StreamingAssets on WebGL requires a coroutine. This method is synchronous. Please use LoadDataAsync.");
-            onLoadComplete?.Invoke(new List<SapAnimator.AnimationData>());
+            onLoadComplete?.Invoke(null);
             return;
         }
 
@@ -591,13 +591,13 @@ public static class SapAnimatorDataManager
             else
             {
                 Debug.LogWarning("Файл пуст или содержит некорректный JSON: " + filePath);
-                onLoadComplete?.Invoke(new List<SapAnimator.AnimationData>());
+                onLoadComplete?.Invoke(null);
             }
         }
         else
         {
             Debug.LogWarning("Файл не найден: " + filePath);
-            onLoadComplete?.Invoke(new List<SapAnimator.AnimationData>());
+            onLoadComplete?.Invoke(null);
         }
     }
 
@@ -622,13 +622,13 @@ public static class SapAnimatorDataManager
                 else
                 {
                     Debug.LogWarning("Файл пуст или содержит некорректный JSON (WebGL): " + filePath);
-                    onLoadComplete?.Invoke(new List<SapAnimator.AnimationData>());
+                    onLoadComplete?.Invoke(null);
                 }
             }
             else
             {
                 Debug.LogError("Ошибка загрузки JSON (WebGL): " + request.error);
-                onLoadComplete?.Invoke(new List<SapAnimator.AnimationData>());
+                onLoadComplete?.Invoke(null);
             }
         }
     }

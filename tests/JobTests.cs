@@ -16,13 +16,15 @@ public class JobTests
     {
         var player = new GameObject("Player");
         var body = player.AddComponent<Rigidbody>();
-        Engine.Set(player.AddComponent<Player>(), "_force", 5f);
+        var script = player.AddComponent<Player>();
+        Engine.Set(script, "_speed", 3f);
+        Engine.Set(script, "_force", 5f);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
 
         Engine.Frame(0.5f, KeyCode.W);
         Engine.Frame(0.5f, KeyCode.D, KeyCode.LeftShift);
-        Assert.Equal(1f, player.transform.position.x, 3);
-        Assert.Equal(0.5f, player.transform.position.z, 3);
+        Assert.Equal(3f, player.transform.position.x, 3);
+        Assert.Equal(1.5f, player.transform.position.z, 3);
 
         Engine.Frame(0.1f, KeyCode.Space);
         Engine.Frame(0.1f, KeyCode.Space);
@@ -103,15 +105,22 @@ public class JobTests
         var player = new GameObject("Player") { tag = "Player" }.AddComponent<Collider>();
         var box = new GameObject("Box").AddComponent<Collider>();
 
-        Engine.Frame(0.1f);
+        zone.SendMessage("OnTriggerStay", box);
+        Engine.Frame(0.1f, KeyCode.E);
         zone.SendMessage("OnTriggerStay", player);
+        zone.SendMessage("OnTriggerExit", box);
+        Engine.Frame(0.1f);
+        Assert.Equal(0f, box.transform.position.x);
         Assert.Equal(0f, player.transform.position.x);
 
         Engine.Frame(0.1f, KeyCode.E);
-        zone.SendMessage("OnTriggerStay", box);
-        zone.SendMessage("OnTriggerStay", player);
-        Assert.Equal(0f, box.transform.position.x);
         Assert.Equal(5f, player.transform.position.x);
+
+        player.transform.position = default;
+        zone.SendMessage("OnTriggerExit", player);
+        Engine.Frame(0.1f);
+        Engine.Frame(0.1f, KeyCode.E);
+        Assert.Equal(0f, player.transform.position.x);
     }
 
     [Fact]

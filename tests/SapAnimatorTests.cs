@@ -43,9 +43,14 @@ public class SapAnimatorTests : IDisposable
     }
 
     [Fact]
-    public void AwakeLoadsNothingFromAMissingOrEmptyFileAndWebGLLoadsThroughItsFrames()
+    public void AwakeKeepsTheSetAnimationsWithoutAFileAndWebGLLoadsThroughItsFrames()
     {
-        Assert.Empty(Door(out _).animations);
+        var kept = new GameObject("Door");
+        kept.SetActive(false);
+        var keptAnimator = kept.AddComponent<SapAnimator>();
+        keptAnimator.animations.Add(new SapAnimator.AnimationData());
+        kept.SetActive(true);
+        Assert.Single(keptAnimator.animations);
         Directory.CreateDirectory(_folder);
         File.WriteAllText(Path.Combine(_folder, "SapAnimator_Door.json"), "{\"animations\":null}");
         Assert.Empty(Door(out _).animations);
@@ -53,10 +58,13 @@ public class SapAnimatorTests : IDisposable
         var source = Door(out var leaf);
         Animation(source, leaf, "Open", 1f);
         Application.platform = RuntimePlatform.WebGLPlayer;
+        var missing = new GameObject("Window").AddComponent<SapAnimator>();
+        missing.animations.Add(new SapAnimator.AnimationData());
         var web = Door(out _);
         Assert.Empty(web.animations);
         Engine.Frame(0.1f);
         Assert.Equal(new[] { 1f }, PosesX(web.animations.Single()));
+        Assert.Single(missing.animations);
     }
 
     [Fact]
@@ -107,6 +115,9 @@ public class SapAnimatorTests : IDisposable
         animator.PlayAnimation("Lower");
         Assert.True(animator.GetOptimizedAnimation("Playing").isPlaying);
         animator.PlayAnimation("Equal");
+        Assert.False(animator.GetOptimizedAnimation("Playing").isPlaying);
+        animator.PlayAnimation("Playing");
+        animator.PlayAnimation("Lower", 2);
         Assert.False(animator.GetOptimizedAnimation("Playing").isPlaying);
 
         Assert.True(animator.HasMultiplePoses(playing));

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: objects, components and behaviours. AddComponent runs Awake at once;
+// Stand-in for the Unity engine: objects, components and behaviours. Awake runs when a component is added
+// to an active object, else when the object is activated;
 // SendMessage is how the host delivers trigger messages and UI clicks.
 using System.Collections;
 using System.Collections.Generic;
@@ -27,14 +28,30 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             activeSelf = value;
+            if (value)
+            {
+                AwakeComponents();
+            }
         }
 
         public T AddComponent<T>() where T : Component, new()
         {
             var component = new T { gameObject = this };
             _components.Add(component);
-            Engine.Invoke(component, "Awake");
+            if (activeSelf)
+            {
+                AwakeComponents();
+            }
             return component;
+        }
+
+        private void AwakeComponents()
+        {
+            foreach (var component in _components.FindAll(c => !c.awake))
+            {
+                component.awake = true;
+                Engine.Invoke(component, "Awake");
+            }
         }
 
         public T GetComponent<T>()
@@ -62,6 +79,8 @@ namespace UnityEngine
 
     public class Component
     {
+        internal bool awake;
+
         public GameObject gameObject { get; internal set; }
 
         public Transform transform => gameObject.transform;
