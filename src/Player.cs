@@ -19,7 +19,6 @@ public class Player : MonoBehaviour
 
         float xMove = Input.GetAxisRaw("Horizontal");
         float zMove = Input.GetAxisRaw("Vertical");
-        float horizontal = Input.GetAxisRaw("Mouse X");
 
         Vector3 dir = new Vector3(xMove, 0, zMove);
 

@@ -116,8 +116,6 @@ namespace UnityEngine
                     return Axis(KeyCode.D, KeyCode.RightArrow) - Axis(KeyCode.A, KeyCode.LeftArrow);
                 case "Vertical":
                     return Axis(KeyCode.W, KeyCode.UpArrow) - Axis(KeyCode.S, KeyCode.DownArrow);
-                case "Mouse X":
-                    return 0f;
                 default:
                     throw new System.ArgumentException("Input Axis " + axisName + " is not setup");
             }
