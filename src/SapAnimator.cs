@@ -438,7 +438,7 @@ public class SapAnimator : MonoBehaviour
                 yield return AnimatePoseChange(anim.animationName, i, anim.animationDuration);
             }
 
-            if (anim.loopPlayback && maxPoseCount > 1)
+            if (anim.loopPlayback)
             {
                 yield return AnimatePoseChange(anim.animationName, 0, anim.animationDuration);
             }
